@@ -3,8 +3,6 @@ using AnyPDF.Utils;
 using AnyPDF.ViewModels.Base;
 using MvvmHelpers;
 using Plugin.StoreReview;
-using Rg.Plugins.Popup.Models;
-using Rg.Plugins.Popup.Pages;
 using System;
 using System.Threading.Tasks;
 using System.Windows.Input;

@@ -1,0 +1,9 @@
+namespace AnyPDF.Models
+{
+    public enum SubscriptionPlan
+    {
+        Free,
+        Monthly,
+        Annual
+    }
+}

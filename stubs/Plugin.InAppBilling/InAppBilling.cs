@@ -1,0 +1,57 @@
+// Stand-in for Plugin.InAppBilling: every purchase answers unpaid; only a test setting PayNextPurchase makes the next one paid.
+using System;
+using System.Threading.Tasks;
+
+namespace Plugin.InAppBilling
+{
+    public enum ItemType { InAppPurchase, Subscription }
+
+    public enum PurchaseState { Purchased, Canceled, Pending, Unknown }
+
+    public class InAppBillingPurchase
+    {
+        public string Id { get; set; }
+        public string ProductId { get; set; }
+        public PurchaseState State { get; set; }
+        public string PurchaseToken { get; set; }
+    }
+
+    public interface IInAppBilling
+    {
+        Task<bool> ConnectAsync();
+        Task DisconnectAsync();
+        Task<InAppBillingPurchase> PurchaseAsync(string productId, ItemType itemType, string payload = null);
+    }
+
+    public static class CrossInAppBilling
+    {
+        public static IInAppBilling Current { get; } = new InAppBillingImplementation();
+    }
+
+    public class InAppBillingImplementation : IInAppBilling
+    {
+        /// <summary>Test hook: when set, the next purchase answers paid (and clears it).</summary>
+        public bool PayNextPurchase { get; set; }
+
+        public Task<bool> ConnectAsync() => Task.FromResult(true);
+
+        public Task DisconnectAsync() => Task.CompletedTask;
+
+        public Task<InAppBillingPurchase> PurchaseAsync(string productId, ItemType itemType, string payload = null)
+        {
+            if (!PayNextPurchase)
+            {
+                Console.WriteLine($"Billing: {productId} not paid");
+                return Task.FromResult<InAppBillingPurchase>(null);
+            }
+            PayNextPurchase = false;
+            return Task.FromResult(new InAppBillingPurchase
+            {
+                Id = Guid.NewGuid().ToString("N"),
+                ProductId = productId,
+                State = PurchaseState.Purchased,
+                PurchaseToken = Guid.NewGuid().ToString("N")
+            });
+        }
+    }
+}
