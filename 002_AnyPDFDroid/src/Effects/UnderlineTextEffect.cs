@@ -6,6 +6,7 @@ using Android.Text;
 using Android.Text.Style;
 using Android.Widget;
 
+[assembly: ResolutionGroupName("AnyPDF")]
 [assembly: ExportEffect(typeof(UnderlineTextEffect), "UnderlineTextEffect")]
 
 namespace AnyPDF.Droid.Effects {
