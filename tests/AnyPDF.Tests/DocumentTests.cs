@@ -114,6 +114,21 @@ namespace AnyPDF.Tests
         }
 
         [Fact]
+        public void ImportOfAFileThatIsNotAPdfAddsNothing()
+        {
+            var page = OpenDocuments();
+            var path = Path.Combine(Directory.CreateTempSubdirectory("pdf-").FullName, "notes.pdf");
+            File.WriteAllText(path, "not a pdf");
+
+            _host.Answer(path);
+            AppHost.Find<AnyPDF.Controls.FloatingActionButtonView>(page).Single().SendClicked();
+
+            Assert.True(_host.WaitForOutput("Exception choosing file"), _host.Output);
+            Assert.Empty(new DatabaseService().GetFilesByUser("user-1").Result);
+            Assert.Same(page, AppHost.CurrentPage);
+        }
+
+        [Fact]
         public void TappedRowOpensTheViewerWithTheBannerForAFreeUser()
         {
             var file = Seed("report.pdf");
