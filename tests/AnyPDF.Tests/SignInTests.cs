@@ -40,15 +40,20 @@ namespace AnyPDF.Tests
             return auth.User.LocalId;
         }
 
+        /// <summary>Launches with a user saved by an earlier sign-in; returns the Home page once it shows.</summary>
+        static HomePage LaunchSignedIn(AppHost host)
+        {
+            AppSettings.User = new User { Id = "user-1", Email = Email };
+            host.Launch();
+            return AppHost.WaitFor(() => (Xamarin.Forms.Application.Current.MainPage as NavigationPage)?.CurrentPage as HomePage);
+        }
+
         [Fact]
         public void SavedUserSeesHomeWithDocumentsAndAccountTabs()
         {
             using (var host = new AppHost())
             {
-                AppSettings.User = new User { Id = "user-1", Email = Email };
-                host.Launch();
-
-                var home = AppHost.WaitFor(() => (Xamarin.Forms.Application.Current.MainPage as NavigationPage)?.CurrentPage as HomePage);
+                var home = LaunchSignedIn(host);
                 Assert.Equal(new[] { typeof(DocumentsPage), typeof(AccountPage) }, home.Children.Select(p => p.GetType()));
             }
         }
@@ -132,9 +137,7 @@ namespace AnyPDF.Tests
         {
             using (var host = new AppHost())
             {
-                AppSettings.User = new User { Id = "user-1", Email = Email };
-                host.Launch();
-                var home = AppHost.WaitFor(() => (Xamarin.Forms.Application.Current.MainPage as NavigationPage)?.CurrentPage as HomePage);
+                var home = LaunchSignedIn(host);
                 var account = home.Children.OfType<AccountPage>().Single();
 
                 Assert.Equal($"Version {AppInfo.VersionString}", AppHost.Find<Label>(account).First().Text);
