@@ -23,8 +23,6 @@ namespace Acr.UserDialogs
         public string Title { get; set; }
         public string Message { get; set; }
         public string Text { get; set; }
-        public string OkText { get; set; }
-        public string CancelText { get; set; }
         public Action<PromptResult> OnAction { get; set; }
     }
 

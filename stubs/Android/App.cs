@@ -106,8 +106,6 @@ namespace Java.IO
 
         public string Path { get; }
 
-        public string AbsolutePath => System.IO.Path.GetFullPath(Path);
-
         /// <summary>Creates an empty file in the app's cache folder under LocalApplicationData.</summary>
         public static File CreateTempFile(string prefix, string suffix)
         {

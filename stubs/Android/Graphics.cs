@@ -38,7 +38,7 @@ namespace Android.Graphics
 
         public enum Config { Argb8888 }
 
-        public enum CompressFormat { Jpeg, Png }
+        public enum CompressFormat { Jpeg }
 
         public static Bitmap CreateBitmap(int width, int height, Config config)
         {
@@ -52,7 +52,7 @@ namespace Android.Graphics
         public int Height => Sk.Height;
 
         public bool Compress(CompressFormat format, int quality, Stream stream) =>
-            Sk.Encode(stream, format == CompressFormat.Png ? SKEncodedImageFormat.Png : SKEncodedImageFormat.Jpeg, quality);
+            Sk.Encode(stream, SKEncodedImageFormat.Jpeg, quality);
 
         public void Dispose() => Sk.Dispose();
     }

@@ -44,7 +44,6 @@ namespace Firebase.Auth
 
     public class FirebaseAuthLink
     {
-        public string FirebaseToken { get; set; }
         public User User { get; set; }
     }
 
@@ -77,7 +76,7 @@ namespace Firebase.Auth
                 else if ((string)account["passwordHash"] != Hash(password))
                     throw new FirebaseAuthException(email, "", AuthErrorReason.WrongPassword);
                 var user = new User { LocalId = (string)account["localId"], Email = (string)account["email"] };
-                return Task.FromResult(new FirebaseAuthLink { FirebaseToken = RandomId(64), User = user });
+                return Task.FromResult(new FirebaseAuthLink { User = user });
             }
         }
 

@@ -10,10 +10,7 @@ namespace Plugin.InAppBilling
 
     public class InAppBillingPurchase
     {
-        public string Id { get; set; }
-        public string ProductId { get; set; }
         public PurchaseState State { get; set; }
-        public string PurchaseToken { get; set; }
     }
 
     public interface IInAppBilling
@@ -45,13 +42,7 @@ namespace Plugin.InAppBilling
                 return Task.FromResult<InAppBillingPurchase>(null);
             }
             PayNextPurchase = false;
-            return Task.FromResult(new InAppBillingPurchase
-            {
-                Id = Guid.NewGuid().ToString("N"),
-                ProductId = productId,
-                State = PurchaseState.Purchased,
-                PurchaseToken = Guid.NewGuid().ToString("N")
-            });
+            return Task.FromResult(new InAppBillingPurchase { State = PurchaseState.Purchased });
         }
     }
 }

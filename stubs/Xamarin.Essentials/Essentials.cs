@@ -1,6 +1,5 @@
 // Stand-in for Xamarin.Essentials: a device stand-in (preferences in a JSON file, connectivity from the machine's network interfaces, share and email printed).
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net.NetworkInformation;
@@ -132,7 +131,6 @@ namespace Xamarin.Essentials
         public string Subject { get; set; }
         public string Body { get; set; }
         public EmailBodyFormat BodyFormat { get; set; }
-        public List<string> To { get; set; }
     }
 
     public class FeatureNotSupportedException : Exception
