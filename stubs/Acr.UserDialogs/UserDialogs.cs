@@ -4,8 +4,6 @@ using System.Threading.Tasks;
 
 namespace Acr.UserDialogs
 {
-    public enum MaskType { Black, Clear, Gradient, None }
-
     public class PromptResult
     {
         public PromptResult(bool ok, string text)
@@ -29,7 +27,7 @@ namespace Acr.UserDialogs
     public interface IUserDialogs
     {
         void Toast(string message, TimeSpan? dismissTimer = null);
-        void ShowLoading(string title = null, MaskType? maskType = null);
+        void ShowLoading(string title = null);
         void HideLoading();
         Task AlertAsync(string message, string title = null, string okText = null);
         Task<bool> ConfirmAsync(string message, string title = null, string okText = null, string cancelText = null);
@@ -45,7 +43,7 @@ namespace Acr.UserDialogs
     {
         public void Toast(string message, TimeSpan? dismissTimer = null) => Console.WriteLine($"Toast: {message}");
 
-        public void ShowLoading(string title = null, MaskType? maskType = null) => Console.WriteLine($"Loading: {title}");
+        public void ShowLoading(string title = null) => Console.WriteLine($"Loading: {title}");
 
         public void HideLoading()
         {

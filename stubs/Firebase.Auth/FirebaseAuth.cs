@@ -12,10 +12,7 @@ namespace Firebase.Auth
 {
     public enum AuthErrorReason
     {
-        Undefined, OperationNotAllowed, UserDisabled, UserNotFound, InvalidProviderID, InvalidAccessToken, LoginCredentialsTooOld,
-        MissingRequestURI, SystemError, InvalidEmailAddress, MissingPassword, WeakPassword, EmailExists, MissingEmail, UnknownEmailAddress,
-        WrongPassword, TooManyAttemptedLogins, MissingRequestType, ResetPasswordExceedLimit, InvalidIDToken, MissingIdentifier,
-        InvalidIdentifier, AlreadyLinked
+        UserDisabled, SystemError, InvalidEmailAddress, MissingPassword, UnknownEmailAddress, WrongPassword, TooManyAttemptedLogins
     }
 
     public class FirebaseAuthException : Exception
@@ -39,7 +36,6 @@ namespace Firebase.Auth
     public class User
     {
         public string LocalId { get; set; }
-        public string Email { get; set; }
     }
 
     public class FirebaseAuthLink
@@ -75,7 +71,7 @@ namespace Firebase.Auth
                 }
                 else if ((string)account["passwordHash"] != Hash(password))
                     throw new FirebaseAuthException(email, "", AuthErrorReason.WrongPassword);
-                var user = new User { LocalId = (string)account["localId"], Email = (string)account["email"] };
+                var user = new User { LocalId = (string)account["localId"] };
                 return Task.FromResult(new FirebaseAuthLink { User = user });
             }
         }

@@ -27,7 +27,7 @@ namespace Firebase.Storage
 
         public FirebaseStorageTask PutAsync(Stream stream) => new FirebaseStorageTask(Upload(stream));
 
-        public Task<string> GetDownloadUrlAsync() => File.Exists(_path)
+        Task<string> GetDownloadUrlAsync() => File.Exists(_path)
             ? Task.FromResult(new Uri(Path.GetFullPath(_path)).AbsoluteUri)
             : throw new FirebaseStorageException($"Object not found: {_path}");
 

@@ -19,7 +19,7 @@ namespace Plugin.FilePicker
             var path = Console.In.ReadLine()?.Trim();
             if (string.IsNullOrEmpty(path) || !File.Exists(path))
                 return Task.FromResult<FileData>(null);
-            return Task.FromResult(new FileData(Path.GetFullPath(path), Path.GetFileName(path), File.ReadAllBytes(path)));
+            return Task.FromResult(new FileData(Path.GetFileName(path), File.ReadAllBytes(path)));
         }
     }
 }
@@ -33,14 +33,12 @@ namespace Plugin.FilePicker.Abstractions
 
     public class FileData
     {
-        public FileData(string filePath, string fileName, byte[] dataArray)
+        public FileData(string fileName, byte[] dataArray)
         {
-            FilePath = filePath;
             FileName = fileName;
             DataArray = dataArray;
         }
 
-        public string FilePath { get; }
         public string FileName { get; }
         public byte[] DataArray { get; }
     }

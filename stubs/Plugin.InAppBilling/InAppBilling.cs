@@ -6,7 +6,7 @@ namespace Plugin.InAppBilling
 {
     public enum ItemType { InAppPurchase, Subscription }
 
-    public enum PurchaseState { Purchased, Canceled, Pending, Unknown }
+    public enum PurchaseState { Purchased }
 
     public class InAppBillingPurchase
     {
@@ -17,7 +17,7 @@ namespace Plugin.InAppBilling
     {
         Task<bool> ConnectAsync();
         Task DisconnectAsync();
-        Task<InAppBillingPurchase> PurchaseAsync(string productId, ItemType itemType, string payload = null);
+        Task<InAppBillingPurchase> PurchaseAsync(string productId, ItemType itemType);
     }
 
     public static class CrossInAppBilling
@@ -34,7 +34,7 @@ namespace Plugin.InAppBilling
 
         public Task DisconnectAsync() => Task.CompletedTask;
 
-        public Task<InAppBillingPurchase> PurchaseAsync(string productId, ItemType itemType, string payload = null)
+        public Task<InAppBillingPurchase> PurchaseAsync(string productId, ItemType itemType)
         {
             if (!PayNextPurchase)
             {

@@ -112,14 +112,13 @@ namespace Xamarin.Essentials
     {
         public string Uri { get; set; }
         public string Title { get; set; }
-        public string Text { get; set; }
     }
 
     public static class Share
     {
         public static Task RequestAsync(ShareTextRequest request)
         {
-            Console.WriteLine($"Share: {request.Title} {request.Uri}" + (request.Text == null ? "" : " " + request.Text));
+            Console.WriteLine($"Share: {request.Title} {request.Uri}");
             return Task.CompletedTask;
         }
     }

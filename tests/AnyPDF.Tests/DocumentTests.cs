@@ -256,15 +256,19 @@ namespace AnyPDF.Tests
         {
             var file = Seed("report.pdf");
             var page = OpenDocuments();
+            _host.Answer("summary");
+            Act(page, "Rename", file);
+            Assert.True(AppHost.WaitFor(() => Names(page).SequenceEqual(new[] { "summary.pdf" })));
 
             _host.Answer("Cancel");
             Act(page, "Delete", file);
-            Assert.True(_host.WaitForOutput("Confirm: Delete: Are you sure you want to delete"));
-            Assert.Equal(new[] { "report.pdf" }, Names(page));
+            Assert.True(_host.WaitForOutput("Confirm: Delete: Are you sure you want to delete\nsummary.pdf?"), _host.Output);
+            Assert.Equal(new[] { "summary.pdf" }, Names(page));
 
             _host.Answer("Delete");
             Act(page, "Delete", file);
-            Assert.True(AppHost.WaitFor(() => Names(page).Count == 0));
+            Assert.True(AppHost.WaitFor(() => Names(page).Count == 0 && !PanelOpen(page)));
+            Assert.DoesNotContain("Toast:", _host.Output);
             Assert.Empty(new DatabaseService().GetFilesByUser("user-1").Result);
             Assert.False(File.Exists(new Uri(file.FilePath).LocalPath) || File.Exists(new Uri(file.ThumbnailPath).LocalPath));
         }

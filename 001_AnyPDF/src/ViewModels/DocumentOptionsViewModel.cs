@@ -259,8 +259,8 @@ namespace AnyPDF.ViewModels
                 //Delete file info From firestore
                 await DatabaseService.DeleteFileInfo(CurrentFile.Id);
 
-                //Delete file from Firebase storage
-                await StorageService.DeleteFile(CurrentFile.Id, CurrentFile.FileName);
+                //Delete file from Firebase storage, under the name it was uploaded with (rename changes FileName only)
+                await StorageService.DeleteFile(CurrentFile.Id, Path.GetFileName(Uri.UnescapeDataString(new Uri(CurrentFile.FilePath).AbsolutePath)));
 
                 //Delete thumbnail from Firebase storage
                 await StorageService.DeleteFile(CurrentFile.Id, "_thumbnail_.jpeg");
