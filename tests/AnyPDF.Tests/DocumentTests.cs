@@ -136,7 +136,7 @@ namespace AnyPDF.Tests
             var detail = OpenDetail(file);
 
             Assert.Equal("report", detail.Title);
-            var path = Helper.ToBase64($"{file.FilePath}&x=.pdf");
+            var path = Uri.EscapeDataString(Helper.ToBase64($"{file.FilePath}&x=.pdf"));
             Assert.Equal($"http://pdfviewer.example/pdftron/index?f={path}&fid={file.Id}&fname=report.pdf&fpath={path}&uid=user-1",
                 ((UrlWebViewSource)detail.FindByName<WebView>("webViewPdf").Source).Url);
             Assert.True(AppHost.Find<AdMobView>(detail).Single().ShouldDisplayAd);
@@ -294,6 +294,21 @@ namespace AnyPDF.Tests
             Assert.Equal((1, 75.0), (AppSettings.DocumentViewMode, list.ItemSize));
             Assert.IsType<LinearLayout>(list.LayoutManager);
             Assert.True(list.Children[0].FindByName<Grid>("linearTemplate").IsVisible);
+        }
+
+        [Fact]
+        public void LayoutOptionAfterAFailedLoadKeepsAnEmptyList()
+        {
+            var database = Path.Combine(Environment.GetEnvironmentVariable("XDG_DATA_HOME"), "Firebase.Database", new Uri(DatabaseService.DatabaseUrl).Host);
+            Directory.CreateDirectory(database);
+            File.WriteAllText(Path.Combine(database, "data.json"), "unreadable");
+            var page = OpenDocuments();
+
+            Activate(page, "");
+            TapRow(AppHost.Find<SfListView>(AppHost.Find<LayoutOptionsView>(page).Single()).First(), o => ((OptionModel)o).Title == "View as Grid");
+
+            Assert.Empty(Names(page));
+            Assert.False(PanelOpen(page));
         }
 
         [Fact]

@@ -128,8 +128,8 @@ namespace AnyPDF.ViewModels
 
         private void LoadDocument()
         {
-            var fileEncodedUrl = Helper.ToBase64($"{CurrentFileInfo.FilePath}&x=.pdf");
-            this.CurrentFile = $"http://pdfviewer.example/pdftron/index?f={fileEncodedUrl}&fid={CurrentFileInfo.Id}&fname={CurrentFileInfo.FileName}&fpath={fileEncodedUrl}&uid={AuthenticationService.AuthenticatedUser.Id}";
+            var fileEncodedUrl = Uri.EscapeDataString(Helper.ToBase64($"{CurrentFileInfo.FilePath}&x=.pdf"));
+            this.CurrentFile = $"http://pdfviewer.example/pdftron/index?f={fileEncodedUrl}&fid={CurrentFileInfo.Id}&fname={Uri.EscapeDataString(CurrentFileInfo.FileName)}&fpath={fileEncodedUrl}&uid={AuthenticationService.AuthenticatedUser.Id}";
             Title = System.IO.Path.GetFileNameWithoutExtension(CurrentFileInfo.FileName);
         }
 

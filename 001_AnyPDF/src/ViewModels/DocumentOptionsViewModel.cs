@@ -198,6 +198,7 @@ namespace AnyPDF.ViewModels
         {
             Action<string> onReName = async (string newFileName) =>
             {
+                var savedFileName = CurrentFile?.FileName;
                 try
                 {
                     if (CurrentFile == null)
@@ -216,6 +217,8 @@ namespace AnyPDF.ViewModels
                 }
                 catch (Exception ex)
                 {
+                    //Keep the saved name
+                    CurrentFile.FileName = savedFileName;
                     DialogService.ShowToast($"Rename failed. Please try again");
                 }
                 finally

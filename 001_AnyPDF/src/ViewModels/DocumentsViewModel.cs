@@ -27,7 +27,7 @@ namespace AnyPDF.ViewModels
     /// </summary>
     public class DocumentsViewModel : ViewModelBase, IHandlePageAppearing
     {
-        ObservableRangeCollection<FirebaseFileInfo> _allFiles;
+        ObservableRangeCollection<FirebaseFileInfo> _allFiles = new ObservableRangeCollection<FirebaseFileInfo>();
         FirebaseFileInfo _selectedFile;
         bool _isOptionPanelOpened;
         bool _isLayoutOptions;
@@ -226,6 +226,7 @@ namespace AnyPDF.ViewModels
             catch (Exception e)
             {
                 Console.WriteLine("Exception choosing file: " + e.ToString());
+                DialogService.ShowToast($"Import failed. Please try again");
             }
             finally
             {
