@@ -115,22 +115,28 @@ namespace Java.IO
             System.IO.File.WriteAllBytes(path, Array.Empty<byte>());
             return new File(path);
         }
+
+        public bool Delete()
+        {
+            var exists = System.IO.File.Exists(Path);
+            System.IO.File.Delete(Path);
+            return exists;
+        }
     }
 
-    /// <summary>Truncates the file when opened; each Write appends and flushes, so nothing stays open.</summary>
+    /// <summary>Truncates the file when opened and keeps it open until Close; each Write goes straight to the file.</summary>
     public class FileOutputStream
     {
-        readonly string _path;
+        readonly FileStream _stream;
 
-        public FileOutputStream(File file)
-        {
-            _path = file.Path;
-            System.IO.File.WriteAllBytes(_path, Array.Empty<byte>());
-        }
+        public FileOutputStream(File file) => _stream = new FileStream(file.Path, FileMode.Create);
 
         public void Write(byte[] buffer)
         {
-            using (var stream = new FileStream(_path, FileMode.Append)) stream.Write(buffer, 0, buffer.Length);
+            _stream.Write(buffer, 0, buffer.Length);
+            _stream.Flush();
         }
+
+        public void Close() => _stream.Dispose();
     }
 }

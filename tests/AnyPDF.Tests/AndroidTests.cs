@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Linq;
 using Android.Graphics;
 using Android.Graphics.Drawables;
@@ -70,7 +72,8 @@ namespace AnyPDF.Tests
                 SelectedBackgroundColor = Color.Blue,
                 SelectedForcegroundColor = Color.White
             };
-            var view = new MenuItemViewCellRenderer().GetCell(cell, null, null, Android.App.Application.Context);
+            var renderer = new MenuItemViewCellRenderer();
+            var view = renderer.GetCell(cell, null, null, Android.App.Application.Context);
             var background = view.Background;
 
             cell.IsSelected = true;
@@ -82,6 +85,22 @@ namespace AnyPDF.Tests
             Assert.Same(background, view.Background);
             Assert.Equal(Color.Gray, text.TextColor);
             Assert.Equal("TintTransformation,128,128,128,255,solid", icon.Transformations.Single().Key);
+
+            // Rebuilt while selected, then deselected
+            cell.IsSelected = true;
+            view = renderer.GetCell(cell, null, null, Android.App.Application.Context);
+            background = view.Background;
+            cell.IsSelected = false;
+            Assert.Same(background, view.Background);
+            Assert.Equal(Color.Gray, text.TextColor);
+
+            // A label with no colour of its own leaves the icon untinted
+            var plainIcon = new CachedImage();
+            var plain = new MenuItemViewCell { View = new StackLayout { Children = { plainIcon, new Label() } }, SelectedForcegroundColor = Color.White };
+            new MenuItemViewCellRenderer().GetCell(plain, null, null, Android.App.Application.Context);
+            plain.IsSelected = true;
+            plain.IsSelected = false;
+            Assert.Empty(plainIcon.Transformations);
         }
 
         [Fact]
@@ -100,10 +119,16 @@ namespace AnyPDF.Tests
         [InlineData(300, 200, 320, 213)]
         public void ThumbnailFitsThePageInTheViewAtTheDisplayDensity(int pageWidth, int pageHeight, int width, int height)
         {
-            var thumbnail = new PdfService().CreateThumbnail(TestPdf.Make(3, pageWidth, pageHeight), 0, 160, 220);
+            using (new AppHost())
+            {
+                var thumbnail = new PdfService().CreateThumbnail(TestPdf.Make(3, pageWidth, pageHeight), 0, 160, 220);
 
-            var image = SKBitmap.Decode(thumbnail.CurrentPageThumbnail);
-            Assert.Equal((3, width, height), (thumbnail.TotalPage, image.Width, image.Height));
+                var image = SKBitmap.Decode(thumbnail.CurrentPageThumbnail);
+                Assert.Equal((3, width, height), (thumbnail.TotalPage, image.Width, image.Height));
+                var cache = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "cache");
+                Assert.Empty(Directory.GetFiles(cache));
+                Assert.DoesNotContain(Directory.GetFiles("/proc/self/fd"), fd => new FileInfo(fd).LinkTarget?.StartsWith(cache) == true);
+            }
         }
     }
 }

@@ -72,9 +72,14 @@ namespace AnyPDF.Droid.Providers
             // file first.
             Java.IO.File outputDir = Java.IO.File.CreateTempFile("theta", "theta");
 
-            new FileOutputStream(outputDir).Write(pdfFileData);
+            var outputStream = new FileOutputStream(outputDir);
+            outputStream.Write(pdfFileData);
+            outputStream.Close();
             
             PdfRenderer pdfRenderer = new PdfRenderer(ParcelFileDescriptor.Open(outputDir, ParcelFileMode.ReadOnly));
+
+            // The open descriptor keeps the bytes, so the temporary file can go now.
+            outputDir.Delete();
             
             return pdfRenderer;
         }

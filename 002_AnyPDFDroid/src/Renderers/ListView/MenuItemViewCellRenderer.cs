@@ -45,14 +45,15 @@ namespace AnyPDF.Droid.Renderers.ListView
                 _icon = itemView?.Children[0] as CachedImage;
                 _text = itemView?.Children[1] as Label;
 
-                if (_text != null)
+                // The label of a selected cell already wears the selected colour, so a view
+                // rebuilt while selected keeps the earlier capture.
+                if (_text != null && !cell.IsSelected)
                 {
                     _unselectedColor = _text.TextColor;
                 }
             }
 
-            // Selection is tracked by flipping this flag, so each rebuild starts unselected and
-            // each IsSelected change toggles it whatever the new value is.
+            // Each rebuild starts unselected; each IsSelected change then sets the flag from the cell.
             _selected = false;
 
             // Captured before any selection so the original background can be restored on
@@ -74,9 +75,7 @@ namespace AnyPDF.Droid.Renderers.ListView
                     return;
                 }
 
-                // Toggles rather than reads cell.IsSelected; two notifications with the same value
-                // would flip the state twice.
-                _selected = !_selected;
+                _selected = cell.IsSelected;
 
                 if (_selected)
                 {
@@ -118,7 +117,8 @@ namespace AnyPDF.Droid.Renderers.ListView
 	                if (_icon != null)
 	                {
 		                // The icon is tinted back with the label's original text colour, so it
-		                // matches the unselected text.
+		                // matches the unselected text; a label with no colour of its own leaves the
+		                // icon untinted.
 		                var color = _unselectedColor;
 
 		                int colorR = Convert.ToInt32(color.R * 255);
@@ -126,7 +126,7 @@ namespace AnyPDF.Droid.Renderers.ListView
 		                int colorB = Convert.ToInt32(color.B * 255);
 		                int colorA = Convert.ToInt32(color.A * 255);
 
-		                _icon.SetValue(CachedImage.TransformationsProperty,
+		                _icon.SetValue(CachedImage.TransformationsProperty, color.IsDefault ? new List<ITransformation>() :
 			                new List<ITransformation>
 				                {new TintTransformation(colorR, colorG, colorB, colorA) {EnableSolidColor = true}});
 	                }
