@@ -43,9 +43,7 @@ namespace AnyPDF.Tests
         DocumentsPage OpenDocuments()
         {
             _host.Launch();
-            var page = AppHost.WaitForPage<DocumentsPage>();
-            AppHost.WaitFor(() => ((DocumentsViewModel)page.BindingContext).AllFiles);
-            return page;
+            return AppHost.WaitForPage<DocumentsPage>();
         }
 
         static SfListView DocumentList(DocumentsPage page) => page.FindByName<SfListView>("lvDocuments");
