@@ -183,21 +183,21 @@ namespace AnyPDF.ViewModels
                     return;
                 }
 
-                var stream = fileData.DataArray;
+                var fileBytes = fileData.DataArray;
 
                 await ShowProgressBar("Importing");
 
                 // Builds a 160 x 220 thumbnail of the first page (index 0) and reads the total
                 // page count from the same call.
                 var thumbInfo = DependencyService.Get<IPdfService>()
-                                    .CreateThumbnail(stream, 0, 160, 220);
+                                    .CreateThumbnail(fileBytes, 0, 160, 220);
 
                 //Save to Firebase
                 var fileInfo = new FirebaseFileInfo
                 {
                     FileName = fileData.FileName,
                     PageCount = thumbInfo.TotalPage,
-                    FileSize = stream.Length,
+                    FileSize = fileBytes.Length,
                     CreatedDate = DateTime.UtcNow,
                     UpdatedDate = DateTime.UtcNow
                 };
@@ -209,7 +209,7 @@ namespace AnyPDF.ViewModels
                 fileInfo.Id = fileRes.Key;
 
                 //Upload file
-                fileInfo.FilePath = await StorageService.AddFile(fileRes.Key, fileData.FileName, stream);
+                fileInfo.FilePath = await StorageService.AddFile(fileRes.Key, fileData.FileName, fileBytes);
 
                 //Upload thumbnail
                 fileInfo.ThumbnailPath = await StorageService.AddFile(fileRes.Key, "_thumbnail_.jpeg", thumbInfo.CurrentPageThumbnail);
@@ -226,7 +226,7 @@ namespace AnyPDF.ViewModels
             catch (Exception e)
             {
                 Console.WriteLine("Exception choosing file: " + e.ToString());
-                DialogService.ShowToast($"Import failed. Please try again");
+                DialogService.ShowToast("Import failed. Please try again");
             }
             finally
             {

@@ -70,16 +70,16 @@ namespace AnyPDF.Droid.Providers
         {
             // PdfRenderer reads from a file descriptor, so the bytes are written to a temporary
             // file first.
-            Java.IO.File outputDir = Java.IO.File.CreateTempFile("theta", "theta");
+            Java.IO.File tempFile = Java.IO.File.CreateTempFile("theta", "theta");
 
-            var outputStream = new FileOutputStream(outputDir);
+            var outputStream = new FileOutputStream(tempFile);
             outputStream.Write(pdfFileData);
             outputStream.Close();
             
-            PdfRenderer pdfRenderer = new PdfRenderer(ParcelFileDescriptor.Open(outputDir, ParcelFileMode.ReadOnly));
+            PdfRenderer pdfRenderer = new PdfRenderer(ParcelFileDescriptor.Open(tempFile, ParcelFileMode.ReadOnly));
 
             // The open descriptor keeps the bytes, so the temporary file can go now.
-            outputDir.Delete();
+            tempFile.Delete();
             
             return pdfRenderer;
         }
@@ -91,8 +91,8 @@ namespace AnyPDF.Droid.Providers
         {
             List<int> size = new List<int>();
 
-            var viewRate = (double) viewWidth/(double) viewHeight;
-            var pdfRate = (double) pdfWidth/(double) pdfHeight;
+            var viewRate = (double) viewWidth/viewHeight;
+            var pdfRate = (double) pdfWidth/pdfHeight;
 
             int width = 0;
             int height = 0;

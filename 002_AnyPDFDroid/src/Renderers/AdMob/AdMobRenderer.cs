@@ -79,12 +79,12 @@ namespace AnyPDF.Droid.Renderers.AdMob
     /// </summary>
     public class AdmobBannerListener : AdListener
     {
-        private readonly AdMobView _adModView;
+        private readonly AdMobView _adMobView;
         private readonly Android.Gms.Ads.AdView _adView;
 
         public AdmobBannerListener(AdMobView holder, Android.Gms.Ads.AdView adView)
         {
-            _adModView = holder;
+            _adMobView = holder;
             _adView = adView;
         }
 
@@ -97,7 +97,7 @@ namespace AnyPDF.Droid.Renderers.AdMob
             int height = _adView.AdSize.GetHeightInPixels(CrossCurrentActivity.Current.AppContext);
 
             // Pixels divided by density, e.g. 960 px at density 3.0 gives 320.
-            _adModView.OnAdMobViewLoaded(width/density, height/density);
+            _adMobView.OnAdMobViewLoaded(width/density, height/density);
         }
     }
 }

@@ -93,16 +93,16 @@ namespace AnyPDF.Droid.Renderers.ListView
 		                // Forms colour channels run 0.0 to 1.0 and the tint takes 0 to 255, e.g. R
 		                // 0.5 becomes Convert.ToInt32(127.5), which is 128 because ties round to
 		                // even.
-		                int flagR = Convert.ToInt32(color.R * 255);
-		                int flagG = Convert.ToInt32(color.G * 255);
-		                int flagB = Convert.ToInt32(color.B * 255);
-		                int flagA = Convert.ToInt32(color.A * 255);
+		                int colorR = Convert.ToInt32(color.R * 255);
+		                int colorG = Convert.ToInt32(color.G * 255);
+		                int colorB = Convert.ToInt32(color.B * 255);
+		                int colorA = Convert.ToInt32(color.A * 255);
 
 		                // A solid-colour tint recolours every non-transparent icon pixel with the
 		                // selected foreground.
 		                _icon.SetValue(CachedImage.TransformationsProperty,
 			                new List<ITransformation>
-				                {new TintTransformation(flagR, flagG, flagB, flagA) {EnableSolidColor = true}});
+				                {new TintTransformation(colorR, colorG, colorB, colorA) {EnableSolidColor = true}});
 	                }
                 }
                 else
