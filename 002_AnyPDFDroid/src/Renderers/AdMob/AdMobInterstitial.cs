@@ -13,12 +13,10 @@ namespace AnyPDF.Droid.Renderers.AdMob
 
         public AdMobInterstitial()
         {
-            var ctx = Application.Context;
             // Built on the application context, so it needs no activity when it is created.
-            _ad = new Android.Gms.Ads.InterstitialAd(ctx);
+            _ad = new Android.Gms.Ads.InterstitialAd(Application.Context);
 
-            var listener = new InterstitialAdListener(this, _ad);
-            _ad.AdListener = listener;
+            _ad.AdListener = new InterstitialAdListener(this, _ad);
         }
 
         public string AdUnitId
