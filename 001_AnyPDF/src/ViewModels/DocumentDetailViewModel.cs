@@ -149,9 +149,9 @@ namespace AnyPDF.ViewModels
                 //Send message to close action sheet
                 MessagingCenter.Send<DocumentDetailViewModel>(this, "ActionSelected");
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                DialogService.ShowToast($"Share link failed. Please try again");
+                DialogService.ShowToast("Share link failed. Please try again");
             }
         }
 
@@ -173,15 +173,15 @@ namespace AnyPDF.ViewModels
                 //Send message to close action sheet
                 MessagingCenter.Send<DocumentDetailViewModel>(this, "ActionSelected");
             }
-            catch (FeatureNotSupportedException fbsEx)
+            catch (FeatureNotSupportedException)
             {
                 // Email is not supported on this device
-                DialogService.ShowToast($"Email is not supported on this device");
+                DialogService.ShowToast("Email is not supported on this device");
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 // Some other exception occurred
-                DialogService.ShowToast($"Email failed. Please try again");
+                DialogService.ShowToast("Email failed. Please try again");
             }
         }
 

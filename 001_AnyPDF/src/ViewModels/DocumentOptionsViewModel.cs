@@ -150,9 +150,9 @@ namespace AnyPDF.ViewModels
                 //Send message to close action sheet
                 MessagingCenter.Send<DocumentOptionsViewModel>(this, "ActionSelected");
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                DialogService.ShowToast($"Share link failed. Please try again");
+                DialogService.ShowToast("Share link failed. Please try again");
             }
         }
 
@@ -178,15 +178,15 @@ namespace AnyPDF.ViewModels
                 //Send message to close action sheet
                 MessagingCenter.Send<DocumentOptionsViewModel>(this, "ActionSelected");
             }
-            catch (FeatureNotSupportedException fbsEx)
+            catch (FeatureNotSupportedException)
             {
                 // Email is not supported on this device
-                DialogService.ShowToast($"Email is not supported on this device");
+                DialogService.ShowToast("Email is not supported on this device");
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 // Some other exception occurred
-                DialogService.ShowToast($"Email failed. Please try again");
+                DialogService.ShowToast("Email failed. Please try again");
             }
         }
 
@@ -205,7 +205,7 @@ namespace AnyPDF.ViewModels
                         return;
 
                     //Show Progress
-                    await ShowProgressBar($"Renaming");
+                    await ShowProgressBar("Renaming");
 
                     //Update FileName
                     CurrentFile.FileName = newFileName + ".pdf";
@@ -215,11 +215,11 @@ namespace AnyPDF.ViewModels
                     MessagingCenter.Send<DocumentOptionsViewModel>(this, "ActionSelected");
                     MessagingCenter.Send<DocumentOptionsViewModel>(this, "FileRenamed");
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                     //Keep the saved name
                     CurrentFile.FileName = savedFileName;
-                    DialogService.ShowToast($"Rename failed. Please try again");
+                    DialogService.ShowToast("Rename failed. Please try again");
                 }
                 finally
                 {
@@ -257,7 +257,7 @@ namespace AnyPDF.ViewModels
                     return;
 
                 //Show Progress
-                await ShowProgressBar($"Deleting");
+                await ShowProgressBar("Deleting");
 
                 //Delete file info From firestore
                 await DatabaseService.DeleteFileInfo(CurrentFile.Id);
@@ -274,9 +274,9 @@ namespace AnyPDF.ViewModels
                 //Update users document list
                 MessagingCenter.Send<DocumentOptionsViewModel>(this, "FileDeleted");
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                DialogService.ShowToast($"Delete failed. Please try again");
+                DialogService.ShowToast("Delete failed. Please try again");
             }
             finally
             {
