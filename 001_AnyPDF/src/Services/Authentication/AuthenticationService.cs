@@ -1,5 +1,4 @@
 using System.Threading.Tasks;
-using AnyPDF.Models;
 using AnyPDF.Services.Database;
 using AnyPDF.ViewModels.Base;
 using Firebase.Auth;
@@ -21,13 +20,13 @@ namespace AnyPDF.Services.Authentication
         public User AuthenticatedUser => AppSettings.User;
 
         /// <summary>
-        /// Signs in, then loads the user's record or creates it on the Free plan.
+        /// Signs in, then loads the user's record or creates it with User's defaults (Free plan, 3 credits).
         /// </summary>
         public async Task<User> LoginAsync(string email, string password)
         {
             var auth = await _authProvider.SignInWithEmailAndPasswordAsync(email, password);
             var user = await DatabaseService.GetUser(auth.User.LocalId)
-                ?? new User { Id = auth.User.LocalId, Email = email, CurrentPlan = SubscriptionPlan.Free, TotalCredits = 3 };
+                ?? new User { Id = auth.User.LocalId, Email = email };
 
             await UpdateUser(user);
             return user;
